@@ -1,0 +1,55 @@
+namespace LanbeRio
+{
+    /// <summary>
+    /// Excel 2003 Color enumeration
+    /// </summary>
+    public enum ExcelColor2003
+    {
+        Aqua = 42,
+        Black = 1,
+        Blue = 5,
+        BlueGray = 47,
+        BrightGreen = 4,
+        Brown = 53,
+        Cream = 19,
+        DarkBlue = 11,
+        DarkGreen = 51,
+        DarkPurple = 21,
+        DarkRed = 9,
+        DarkTeal = 49,
+        DarkYellow = 12,
+        Gold = 44,
+        Gray25 = 15,
+        Gray40 = 48,
+        Gray50 = 16,
+        Gray80 = 56,
+        Green = 10,
+        Indigo = 55,
+        Lavender = 39,
+        LightBlue = 41,
+        LightGreen = 35,
+        LightLavender = 24,
+        LightOrange = 45,
+        LightTurquoise = 20,
+        LightYellow = 36,
+        Lime = 43,
+        NavyBlue = 23,
+        OliveGreen = 52,
+        Orange = 46,
+        PaleBlue = 37,
+        Pink = 7,
+        Plum = 18,
+        PowderBlue = 17,
+        Red = 3,
+        Rose = 38,
+        Salmon = 22,
+        SeaGreen = 50,
+        SkyBlue = 33,
+        Tan = 40,
+        Teal = 14,
+        Turquoise = 8,
+        Violet = 13,
+        White = 2,
+        Yellow = 6
+    }
+}
