@@ -50,8 +50,8 @@ namespace MiriNiaAPICalls
                     string grant_type = "grant_type=client_credentials";
                     var content = new StringContent(grant_type, System.Text.Encoding.UTF8, "application/x-www-form-urlencoded");
 
-                    // The continuation only acts when the request completed; on fault or cancel
-                    // the result keeps ReturnCode 0 and no token.
+                    // The continuation reads the reply when the request completed; a fault or
+                    // cancel is rethrown, so the catch below reports it as 103.
                     var res = httpClient.PostAsync(reqUrl, content).ContinueWith((task) =>
                     {
 
@@ -84,6 +84,8 @@ namespace MiriNiaAPICalls
                                 sessionToken.Description = string.Format("An error occurred while trying to communicate with ACRA API Mall. Please try again later. If issue persists, contact ACRA helpdesk with the following error description - {0} : {1}.{2}{3}", (int)statusCode.StatusCode, statusCode.ReasonPhrase, System.Environment.NewLine, statusCode.ToString());
                             }
                         }
+                        else
+                            task.Wait();
 
                     });
                     // Blocks until the continuation has written sessionToken, so the return below
@@ -148,6 +150,8 @@ namespace MiriNiaAPICalls
                                 sessionToken.Description = string.Format("HTTP Error from MiriNia: {0} : {1}.{2}{3}", resp.StatusCode, resp.ReasonPhrase, System.Environment.NewLine, resp.ToString());
                             }
                         }
+                        else
+                            task.Wait();
 
                     });
                     res.Wait();

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using System.Xml.Linq;
 using System.Configuration;
+using LanbeRio.Class;
 
 
 namespace LanbeRio
