@@ -55,11 +55,11 @@ namespace LanbeRio
         /// <summary>
         /// An extension method, which converts a column number into its one or two letter column name.
         /// </summary>
-        /// <param name="p_intByte">Column number, from 1 to 700.</param>
+        /// <param name="p_intByte">Column number, from 1 to 702.</param>
         /// <returns>Column letters for the given number, or "NA" when out of range.</returns>
         public static string Chr(this int p_intByte)
         {
-            // Numbers of 0 or below and above 700 fall through to "NA"; 700 is the largest value
+            // Numbers of 0 or below and above 702 fall through to "NA"; 702 is the largest value
             // that still yields two letters ("ZZ").
             if (p_intByte > 0 &&
                 !(p_intByte > 26))
@@ -67,7 +67,7 @@ namespace LanbeRio
                 return alphabets[p_intByte - 1].ToString();
             }
             else if (p_intByte > 26 &&
-                !(p_intByte > 700))
+                !(p_intByte > 702))
             {
                 // Worked example: 28 gives key1 = floor(27 / 26) = 1 and key2 = 2, so "AB"; 52
                 // gives key2 = 0, mapped to 26, so "AZ".
