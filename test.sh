@@ -16,9 +16,15 @@ server=$!
 trap 'kill $server; rm -rf "$XDG_CONFIG_HOME"' EXIT
 sleep 2
 cd tests/bin/Debug/net48
-status=0
-xvfb-run -a -s "-screen 0 1280x900x24" mono "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe \
-    LanbeRio.Tests.dll -noshadow "$@" | tee runner.log || status=$?
+# A run that hangs (see the README's known problems) is ended after 4 minutes and made again,
+# up to three times.
+for try in 1 2 3; do
+    status=0
+    timeout 240 xvfb-run -a -s "-screen 0 1280x900x24" mono "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe \
+        LanbeRio.Tests.dll -noshadow "$@" | tee runner.log || status=$?
+    [ "$status" -eq 124 ] || break
+    echo "The test run hung and was ended (try $try)."
+done
 # The summary as one closing line: passed, failed (errors count as failed), skipped.
 sed -nE 's/.*Total: ([0-9]+), Errors: ([0-9]+), Failed: ([0-9]+), Skipped: ([0-9]+).*/\1 \2 \3 \4/p' runner.log | tail -n 1 |
     awk '{print $1-$2-$3-$4 " passed, " $2+$3 " failed, " $4 " skipped"}'

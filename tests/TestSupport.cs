@@ -99,33 +99,46 @@ namespace LanbeRio.Tests
                 .Select(row => row.Cells.Cast<DataGridViewCell>().Select(cell => Convert.ToString(cell.Value)).ToArray()).ToList();
         }
 
+        private static Control uiThread;
+        private static List<string> dialogs;
+
         /// <summary>
-        /// Runs the body on a UI thread of its own. Each dialog that opens meanwhile is closed by
-        /// a timer and returned as its title and the text of its grids' cells.
+        /// Runs the body on the tests' one UI thread. Each dialog that opens meanwhile is closed
+        /// by a timer and returned as its title and the text of its grids' cells.
         /// </summary>
         public static List<string> RunUi(Action body)
         {
-            List<string> dialogs = new List<string>();
-            Exception error = null;
-            Thread thread = new Thread(() =>
+            if (uiThread == null)
             {
-                System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
-                timer.Tick += (sender, e) =>
+                ManualResetEvent ready = new ManualResetEvent(false);
+                Thread thread = new Thread(() =>
                 {
-                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(form => form.Modal && !(form is ProgressForm)).ToList())
+                    uiThread = new Control();
+                    uiThread.CreateControl();
+                    System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
+                    timer.Tick += (sender, e) =>
                     {
-                        dialogs.Add(form.Text + "|" + string.Join("|", form.Controls.OfType<DataGridView>().SelectMany(grid => Cells(grid)).SelectMany(cells => cells)));
-                        form.Close();
-                    }
-                };
-                timer.Start();
+                        foreach (Form form in Application.OpenForms.Cast<Form>().Where(form => form.Modal && !(form is ProgressForm)).ToList())
+                        {
+                            dialogs.Add(form.Text + "|" + string.Join("|", form.Controls.OfType<DataGridView>().SelectMany(grid => Cells(grid)).SelectMany(cells => cells)));
+                            form.Close();
+                        }
+                    };
+                    timer.Start();
+                    ready.Set();
+                    Application.Run();
+                }) { IsBackground = true };
+                thread.SetApartmentState(ApartmentState.STA);
+                thread.Start();
+                ready.WaitOne();
+            }
+            dialogs = new List<string>();
+            Exception error = null;
+            uiThread.Invoke(new Action(() =>
+            {
                 try { body(); }
                 catch (Exception ex) { error = ex; }
-                timer.Dispose();
-            });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            thread.Join();
+            }));
             if (error != null)
                 throw new Exception("The UI thread failed", error);
             return dialogs;

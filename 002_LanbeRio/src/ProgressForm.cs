@@ -142,7 +142,6 @@ namespace LanbeRio
             // created it.
             if (!this.IsHandleCreated)
             {
-                this.CreateControl();
                 while (!this.IsHandleCreated)
                 {
                     System.Threading.Thread.Sleep(500);
