@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # Installs what a new Debian machine lacks (Mono with WinForms, libgdiplus, Xvfb), builds, and
 # runs the tests under Mono and Xvfb against the validation API stand-in on loopback port 5081.
-set -euo pipefail
+set -eu
 cd "$(dirname "$0")"
 if ! command -v mono >/dev/null || ! command -v xvfb-run >/dev/null || ! ldconfig -p | grep -q libgdiplus; then
     apt-get update -qq
@@ -21,8 +21,10 @@ cd tests/bin/Debug/net48
 for try in 1 2 3; do
     status=0
     timeout 240 xvfb-run -a -s "-screen 0 1280x900x24" mono "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe \
-        LanbeRio.Tests.dll -noshadow "$@" | tee runner.log || status=$?
+        LanbeRio.Tests.dll -noshadow "$@" > runner.log 2>&1 || status=$?
+    cat runner.log
     [ "$status" -eq 124 ] || break
+    pkill -f "xunit.console.exe LanbeRio.Tests.dll" || true
     echo "The test run hung and was ended (try $try)."
 done
 # The summary as one closing line: passed, failed (errors count as failed), skipped.
