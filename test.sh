@@ -13,20 +13,13 @@ export MONO_IOMAP=all
 export XDG_CONFIG_HOME=$(mktemp -d)
 mono stubs/ValidationServer/bin/Debug/net48/ValidationServer.exe 5081 stubs/AppConfig.json &
 server=$!
-trap 'kill $server; rm -rf "$XDG_CONFIG_HOME"' EXIT
+trap 'kill $server 2>/dev/null; rm -rf "$XDG_CONFIG_HOME"' EXIT
 sleep 2
 cd tests/bin/Debug/net48
-# A run that hangs (see the README's known problems) is ended after 4 minutes and made again,
-# up to three times.
-for try in 1 2 3; do
-    status=0
-    timeout 240 xvfb-run -a -s "-screen 0 1280x900x24" mono "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe \
-        LanbeRio.Tests.dll -noshadow "$@" > runner.log 2>&1 || status=$?
-    cat runner.log
-    [ "$status" -eq 124 ] || break
-    pkill -f "xunit.console.exe LanbeRio.Tests.dll" || true
-    echo "The test run hung and was ended (try $try)."
-done
+status=0
+xvfb-run -a -s "-screen 0 1280x900x24" mono "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe \
+    LanbeRio.Tests.dll -noshadow "$@" > runner.log 2>&1 || status=$?
+cat runner.log
 # The summary as one closing line: passed, failed (errors count as failed), skipped.
 sed -nE 's/.*Total: ([0-9]+), Errors: ([0-9]+), Failed: ([0-9]+), Skipped: ([0-9]+).*/\1 \2 \3 \4/p' runner.log | tail -n 1 |
     awk '{print $1-$2-$3-$4 " passed, " $2+$3 " failed, " $4 " skipped"}'

@@ -17,8 +17,7 @@ namespace LanbeRio.Tests
         private static readonly string Possible = TestSupport.WritePackage("possible.zip", TestSupport.Package("beta.json", TestSupport.PossibleJson));
         private static readonly string Fatal = TestSupport.WritePackage("fatal.zip", TestSupport.Package("gamma.xbrl", TestSupport.FatalXbrl));
 
-        // Under the test harness a second ProgressForm in the same process can hang, so the
-        // tests that need validated files share one form, uploaded once.
+        // The tests that need validated files share one form, uploaded once.
         private static MultiUpload uploaded;
         private static List<string> uploadDialogs;
 
@@ -115,6 +114,26 @@ namespace LanbeRio.Tests
         }
 
         [Fact]
+        public void FailingCallIsMadeAgainThenShown()
+        {
+            Globals.sessionToken.SessionToken = "unknown";
+            Globals.RetryCount = 2;
+            string log = Constant.LogPath + string.Format("EX-{0:yyyy-MM-dd}.txt", DateTime.Now);
+            File.Delete(log);
+            List<string[]> files = null;
+            List<string> dialogs = TestSupport.RunUi(() =>
+            {
+                MultiUpload form = OpenWith(Clean);
+                Click(form, "btnUpload");
+                files = TestSupport.Cells(TestSupport.Find<DataGridView>(form, "dgvFiles"));
+                form.Close();
+            });
+            Assert.Equal(3, Regex.Matches(File.ReadAllText(log), "Method Name: CallWithRetry").Count);
+            Assert.Equal(new[] { "MiriNia Multi Upload Tool|" }, dialogs);
+            Assert.Equal("", files[0][5]);
+        }
+
+        [Fact]
         public void SearchHidesRowsThatDoNotMatchAndAnEmptySearchShowsThemAll()
         {
             List<string[]> found = null, notFound = null, all = null;
@@ -178,20 +197,24 @@ namespace LanbeRio.Tests
         [Fact]
         public void SearchTermsJoinedByPlusMustAllMatchAndQuotesMatchWholeCells()
         {
-            DataGridView grid = new DataGridView { AllowUserToAddRows = false };
-            grid.Columns.Add("No", "No");
-            grid.Columns.Add("Text", "Text");
-            grid.Columns.Add("Type", "Type");
-            grid.Rows.Add("File", "name.zip", "");
-            grid.Rows.Add("1", "tax amount", "Possible");
-            grid.Rows.Add("2", "tax", "Fatal");
-            grid.Rows.Add("3", "amount", "Possible Error");
-            TextSearch search = new TextSearch();
-            Assert.Equal(new[] { 1 }, search.Search("tax + amount", grid).Keys.Select(row => row.Index));
-            Assert.Equal(new[] { 1, 3 }, search.Search("possible", grid).Keys.Select(row => row.Index));
-            Assert.Equal(new[] { 1 }, search.Search("\"Possible\"", grid).Keys.Select(row => row.Index));
-            Assert.Equal(new[] { 2 }, search.Search("\"tax\"", grid).Keys.Select(row => row.Index));
-            Assert.Empty(search.Search("name", grid));
+            // Controls are made on the tests' UI thread only.
+            TestSupport.RunUi(() =>
+            {
+                DataGridView grid = new DataGridView { AllowUserToAddRows = false };
+                grid.Columns.Add("No", "No");
+                grid.Columns.Add("Text", "Text");
+                grid.Columns.Add("Type", "Type");
+                grid.Rows.Add("File", "name.zip", "");
+                grid.Rows.Add("1", "tax amount", "Possible");
+                grid.Rows.Add("2", "tax", "Fatal");
+                grid.Rows.Add("3", "amount", "Possible Error");
+                TextSearch search = new TextSearch();
+                Assert.Equal(new[] { 1 }, search.Search("tax + amount", grid).Keys.Select(row => row.Index));
+                Assert.Equal(new[] { 1, 3 }, search.Search("possible", grid).Keys.Select(row => row.Index));
+                Assert.Equal(new[] { 1 }, search.Search("\"Possible\"", grid).Keys.Select(row => row.Index));
+                Assert.Equal(new[] { 2 }, search.Search("\"tax\"", grid).Keys.Select(row => row.Index));
+                Assert.Empty(search.Search("name", grid));
+            });
         }
     }
 }

@@ -142,6 +142,7 @@ namespace LanbeRio
             // created it.
             if (!this.IsHandleCreated)
             {
+                this.CreateControl();
                 while (!this.IsHandleCreated)
                 {
                     System.Threading.Thread.Sleep(500);
