@@ -5,6 +5,8 @@ set -eu
 cd "$(dirname "$0")"
 dotnet build LanbeRio.slnx -nologo -v q
 export MONO_IOMAP=all
+# Mono draws ProgressBarRenderer (TextProgressBar's background) only with its GTK visual styles.
+export MONO_VISUAL_STYLES=gtkplus
 mono stubs/ValidationServer/bin/Debug/net48/ValidationServer.exe 5080 stubs/AppConfig.json &
 server=$!
 trap 'kill $server' EXIT

@@ -5,7 +5,7 @@ set -eu
 cd "$(dirname "$0")"
 if ! command -v mono >/dev/null || ! command -v xvfb-run >/dev/null || ! ldconfig -p | grep -q libgdiplus; then
     apt-get update -qq
-    DEBIAN_FRONTEND=noninteractive apt-get install -y -qq mono-complete libgdiplus xvfb xauth >/dev/null
+    DEBIAN_FRONTEND=noninteractive apt-get install -y -qq mono-complete libgdiplus libgtk2.0-0 xvfb xauth >/dev/null
 fi
 dotnet build LanbeRio.slnx -nologo -v q
 export MONO_IOMAP=all

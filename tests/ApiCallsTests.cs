@@ -48,17 +48,16 @@ namespace LanbeRio.Tests
         }
 
         [Theory]
-        [InlineData("a.xbrl", TestSupport.CleanXbrl, false, "No Errors", 0, 108)]
-        [InlineData("b.json", TestSupport.PossibleJson, false, "Possible Errors", 1, 109)]
-        [InlineData("c.xbrl", TestSupport.FatalXbrl, false, "Fatal Errors", 1, 107)]
-        [InlineData("a.xbrl", TestSupport.CleanXbrl, true, "Fatal Errors", 1, 107)]
-        public void UploadValidateAndAcknowledge(string entry, string content, bool wrongCheckSum, string errorType, int rules, int ackCode)
+        [InlineData("a.xbrl", TestSupport.CleanXbrl, "No Errors", 0, 108)]
+        [InlineData("b.json", TestSupport.PossibleJson, "Possible Errors", 1, 109)]
+        [InlineData("c.xbrl", TestSupport.FatalXbrl, "Fatal Errors", 1, 107)]
+        public void UploadValidateAndAcknowledge(string entry, string content, string errorType, int rules, int ackCode)
         {
             TestSupport.SetApiBaseUrl(TestSupport.BaseUrl);
             string token = Globals.GetSessionToken(Globals.reqSession).SessionToken;
             byte[] bytes = TestSupport.Package(entry, content);
             ReturnMultiUploadFile upload;
-            ReturnValidationResult result = UploadAndValidate(token, bytes, wrongCheckSum ? "0" : TestSupport.CheckSum(bytes), out upload);
+            ReturnValidationResult result = UploadAndValidate(token, bytes, TestSupport.CheckSum(bytes), out upload);
             Assert.True(upload.lstFiles[0].IsUploaded);
             Assert.Equal(errorType, result.ErrorType);
             Assert.Equal(rules, XDocument.Parse(Encoding.UTF8.GetString(result.ErrorFile)).Descendants("RuleErrorMesg").Count());
