@@ -103,8 +103,10 @@ namespace LanbeRio.Tests
         private static List<string> dialogs;
 
         /// <summary>
-        /// Runs the body on the tests' one UI thread. Each dialog that opens meanwhile is closed
-        /// by a timer and returned as its title and the text of its grids' cells.
+        /// Runs the body on the tests' one UI thread, where every control of the tests is made:
+        /// Mono's WindowsFormsSynchronizationContext posts to the thread of the first control, so
+        /// one made elsewhere leaves ProgressForm waiting. Each dialog that opens meanwhile is
+        /// closed by a timer and returned as its title and the text of its grids' cells.
         /// </summary>
         public static List<string> RunUi(Action body)
         {
