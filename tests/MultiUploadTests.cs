@@ -114,6 +114,16 @@ namespace LanbeRio.Tests
         }
 
         [Fact]
+        public void AJobThatThrowsReachesWhoRanTheProgressForm()
+        {
+            Exception error = null;
+            TestSupport.RunUi(() => error = Record.Exception(() =>
+                new ProgressForm(() => { throw new InvalidDataException("bad package"); }, "Multi Upload Tool", "Validating Files", "Please wait.", "Uploading").RunProgressForm()));
+            // Mono's Control.Invoke wraps the job's exception in a TargetInvocationException.
+            Assert.IsType<InvalidDataException>(error.GetBaseException());
+        }
+
+        [Fact]
         public void FailingCallIsMadeAgainThenShown()
         {
             Globals.sessionToken.SessionToken = "unknown";

@@ -93,9 +93,9 @@ namespace LanbeRio
             webRequest.Timeout = 5000;//5 seconds
             try
             {
-                HttpWebResponse webResponse = (HttpWebResponse)webRequest.GetResponse();
                 // The response is used only when its final address equals updatePath exactly, so a
                 // redirect elsewhere is logged as the page not being present.
+                using (HttpWebResponse webResponse = (HttpWebResponse)webRequest.GetResponse())
                 if (!string.IsNullOrEmpty(webResponse.ResponseUri.AbsoluteUri) && updatePath.Equals(webResponse.ResponseUri.AbsoluteUri))
                 {
                     using (var streamReader = new System.IO.StreamReader(webResponse.GetResponseStream()))

@@ -76,6 +76,7 @@ namespace LanbeRio
                 // first.
                 dir.Delete();
             }
+            base.Uninstall(savedState);
         }
 
         protected override void Dispose(bool disposing)

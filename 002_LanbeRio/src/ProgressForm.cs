@@ -23,6 +23,8 @@ namespace LanbeRio
 
         private bool isCancel = false;
         public bool isUICancel = true;
+        // The job's exception, kept by RunWorkerCompleted for RunProgressForm to rethrow.
+        private Exception bgError = null;
         /// <summary>
         /// While isCancel is false, the window's close button is removed from the class style, so
         /// the user cannot close the form.
@@ -90,6 +92,7 @@ namespace LanbeRio
             InitializeComponent();
             _bgFunction = bgFunc;
             _bgDataFunction = null;
+            this.Text = frmTitle;
             if (!title.StartsWith("  "))
             {
                 title = "  " + title;
@@ -117,7 +120,8 @@ namespace LanbeRio
 
         /// <summary>
         /// Run the progress window with the target function in another thread.
-        /// Progress form will be modal.
+        /// Progress form will be modal. An exception thrown by the function is rethrown here once
+        /// the form has closed.
         /// </summary>
         public void RunProgressForm()
         {
@@ -133,6 +137,8 @@ namespace LanbeRio
             // exists.
             _bgWorker.RunWorkerAsync();
             this.ShowDialog();
+            if (bgError != null)
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(bgError).Throw();
         }
 
         private void _bgWorker_DoWork(object sender,
@@ -166,6 +172,7 @@ namespace LanbeRio
             // isUICancel is cleared first so FormClosing lets this Close go through instead of
             // cancelling it.
             isUICancel = false;
+            bgError = e.Error;
             this.Close();
         }
 

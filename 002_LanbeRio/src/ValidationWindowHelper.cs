@@ -157,7 +157,7 @@ namespace LanbeRio
                 using (var memoryStream = new System.IO.MemoryStream(fileBytes))
                 using (var archive = new System.IO.Compression.ZipArchive(memoryStream))
                     foreach (var entry in archive.Entries)
-                        if (!string.IsNullOrEmpty(entry.FullName) && entry.FullName.Contains(".xbrl"))
+                        if (!string.IsNullOrEmpty(entry.FullName) && entry.FullName.ToLower().Contains(".xbrl"))
                         {
                             using (var stream = entry.Open())
                             {

@@ -85,7 +85,7 @@ namespace LanbeRio.CustomControls
         protected override void OnPaint(PaintEventArgs e)
         {
             Rectangle rect = this.ClientRectangle;
-            using (Graphics g = e.Graphics)
+            Graphics g = e.Graphics;
             {
                 try
                 {
