@@ -27,10 +27,13 @@ namespace LanbeRio.Tests
             Assert.Equal(1050000, token.MaxFileSizeForUpload);
         }
 
-        [Fact]
-        public void NoServerGives103AndNoToken()
+        // The service's own layout and the API mall's, each asking a port with no server.
+        [Theory]
+        [InlineData("http://127.0.0.1:9/")]
+        [InlineData("http://127.0.0.1:9/apimall/")]
+        public void NoServerGives103AndNoToken(string baseUrl)
         {
-            TestSupport.SetApiBaseUrl("http://127.0.0.1:9/");
+            TestSupport.SetApiBaseUrl(baseUrl);
             ReturnSessionToken token = Globals.GetSessionToken(Globals.reqSession);
             Assert.Equal(103, token.ReturnCode);
             Assert.Null(token.SessionToken);
