@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Builds LanbeRio and starts it against the validation API stand-in on loopback port 5080 (the
-# port in 002_LanbeRio/App.config), on the current DISPLAY, else under Xvfb.
+# port in LanbeRio/App.config), on the current DISPLAY, else under Xvfb.
 set -eu
 cd "$(dirname "$0")"
 dotnet build LanbeRio.slnx -nologo -v q
@@ -11,5 +11,5 @@ mono stubs/ValidationServer/bin/Debug/net48/ValidationServer.exe 5080 stubs/AppC
 server=$!
 trap 'kill $server' EXIT
 sleep 2
-cd 002_LanbeRio/bin/Debug/net48
+cd LanbeRio/bin/Debug/net48
 if [ -n "${DISPLAY:-}" ]; then mono LanbeRio.exe; else xvfb-run -a -s "-screen 0 1280x900x24" mono LanbeRio.exe; fi

@@ -1,7 +1,7 @@
 // Stand-in for the validation web API that MiriNiaAPICalls.Calls talks to, and for the API
 // mall's sign-in service in front of it. It is not the real service: it listens on loopback
 // only, keeps uploads in memory, and checks a package with the few rules listed in
-// 002_LanbeRio/ErrorDetails.xml. Usage: mono ValidationServer.exe PORT [AppConfig.json]
+// LanbeRio/ErrorDetails.xml. Usage: mono ValidationServer.exe PORT [AppConfig.json]
 using System;
 using System.Collections.Generic;
 using System.IO;
