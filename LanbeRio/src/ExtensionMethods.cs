@@ -116,7 +116,6 @@ namespace LanbeRio
                 // stops later adapters from overwriting it.
                 if (String.IsNullOrEmpty(sMacAddress) && adapter.OperationalStatus == OperationalStatus.Up)
                 {
-                    IPInterfaceProperties properties = adapter.GetIPProperties();
                     sMacAddress = adapter.GetPhysicalAddress().ToString();
                 }
             }
@@ -204,7 +203,6 @@ namespace LanbeRio
         {
             try
             {
-                Byte[] buffer = new byte[4096];
                 StreamReader reader = new StreamReader(stream);
                 string receivedData = reader.ReadToEnd();
 
@@ -212,7 +210,7 @@ namespace LanbeRio
                 {                    
                     // Only a JSON object is accepted; a top-level array or plain value fails the
                     // parse and counts as invalid.
-                    var obj = Newtonsoft.Json.Linq.JObject.Parse(receivedData);                    
+                    Newtonsoft.Json.Linq.JObject.Parse(receivedData);
                     return true;
                 }
                 catch

@@ -49,8 +49,8 @@ namespace LanbeRio
         {
             // A base URL with "localhost", or one without "apimall", uses
             // GetSessionTokenFromMiriNia; every other base URL uses Calls.GetSessionToken.
-            if (Convert.ToString(ConfigurationManager.AppSettings["APIBaseURL"]).ToLower().Contains("localhost") ||
-                    !Convert.ToString(ConfigurationManager.AppSettings["APIBaseURL"]).ToLower().Contains("apimall"))
+            if (ConfigurationManager.AppSettings["APIBaseURL"].ToLower().Contains("localhost") ||
+                    !ConfigurationManager.AppSettings["APIBaseURL"].ToLower().Contains("apimall"))
             {
                 return Calls.GetSessionTokenFromMiriNia(reqSession);
             }
@@ -82,7 +82,6 @@ namespace LanbeRio
         public static string CheckForUpdate(out string webPath)
         {
             webPath = string.Empty;
-            string LatestAppVersionNumber = string.Empty;
             LogHelper objLog = new LogHelper(Constant.LogPath + String.Format("EX-{0:yyyy-MM-dd}.txt", DateTime.Now));
 
             // This setting is process-wide, so it also applies to every later web request in the
@@ -108,8 +107,7 @@ namespace LanbeRio
                         DelayInterval = Convert.ToInt32(jsonData.MUT.RetryDelayInterval);
                         ValidationResultDelayInterval = Convert.ToInt32(jsonData.MUT.ValidationResultDelayInterval);
                         webPath = Convert.ToString(jsonData.MUT.DownloadPath);
-                        LatestAppVersionNumber = Convert.ToString(jsonData.MUT.VersionNo);
-                        return LatestAppVersionNumber;
+                        return Convert.ToString(jsonData.MUT.VersionNo);
                     }
                 }
                 else
@@ -134,7 +132,7 @@ namespace LanbeRio
         public static bool IsUpdateAvailable()
         {
             //check whether uat or production path
-            if (Convert.ToString(ConfigurationManager.AppSettings["APIBaseURL"]).ToLower().Contains("uat"))
+            if (ConfigurationManager.AppSettings["APIBaseURL"].ToLower().Contains("uat"))
                 updatePath = "https://uat-internet-aws.filingportal.example/AppConfig.json";
             else
                 updatePath = "https://www.filingportal.example/AppConfig.json";

@@ -48,14 +48,12 @@ namespace LanbeRio
 
         public static DialogResult Show(string errorMessage, MessageBoxIcon mi, MessageBoxButtons messageBoxButtons)
         {
-            DialogResult result = DialogResult.OK;
             string _captiontext = GetCaptionText(errorMessage);
 
             errorMessage = GetErrorCodeAndMessage(errorMessage);
-                // Unlike the two-argument overload, the caller's buttons and icon are passed
-                // through unchanged.
-                result = MessageBox.Show(errorMessage, _captiontext, messageBoxButtons, mi);
-            return result;
+            // Unlike the two-argument overload, the caller's buttons and icon are passed
+            // through unchanged.
+            return MessageBox.Show(errorMessage, _captiontext, messageBoxButtons, mi);
         }
 
         internal static string GetCaptionText(string errorMessage)
@@ -72,7 +70,7 @@ namespace LanbeRio
                 if (!string.IsNullOrEmpty(_captionText))
                     return _captionText;
             }
-                return System.Configuration.ConfigurationManager.AppSettings["AppName"];
+            return System.Configuration.ConfigurationManager.AppSettings["AppName"];
         }
 
         public static DialogResult Show(string errorMessage, MessageBoxIcon mi, bool yesNoCancelButtons)

@@ -36,8 +36,7 @@ namespace LanbeRio
             //for multiple searches do the same in cloned view
             foreach (string sKey in srchKeys)
             {
-                string strTobeSrch = sKey;
-                strTobeSrch = sKey.Trim();
+                string strTobeSrch = sKey.Trim();
 
                 bool exactMatch = false;
 

@@ -25,7 +25,6 @@ namespace LanbeRio
         /// </summary>
         public List<RuleErrorMesg> GetRuleErrorMesgFromXML()
         {
-            String strRuleId = String.Empty;
             List<RuleErrorMesg> lstRuleErrMesg = new List<RuleErrorMesg>();
 
             // XDocument.Load throws rather than returning null when the setting is absent or the
@@ -39,30 +38,30 @@ namespace LanbeRio
                 RuleErrorMesg RuleErrorMesgRow = new RuleErrorMesg();
 
                 if (xRuleErrorMesg.Attribute("RuleId") != null)
-                    RuleErrorMesgRow.RuleId = xRuleErrorMesg.Attribute("RuleId").Value.ToString();
+                    RuleErrorMesgRow.RuleId = xRuleErrorMesg.Attribute("RuleId").Value;
 
                 if (xRuleErrorMesg.Attribute("DispRuleId") != null)
-                    RuleErrorMesgRow.DispRuleId = xRuleErrorMesg.Attribute("DispRuleId").Value.ToString();
+                    RuleErrorMesgRow.DispRuleId = xRuleErrorMesg.Attribute("DispRuleId").Value;
 
                 if (xRuleErrorMesg.Attribute("ErrorType") != null)
-                    RuleErrorMesgRow.ErrorType = xRuleErrorMesg.Attribute("ErrorType").Value.ToString();
+                    RuleErrorMesgRow.ErrorType = xRuleErrorMesg.Attribute("ErrorType").Value;
 
                 if (xRuleErrorMesg.Attribute("ErrorMesg") != null)
-                    RuleErrorMesgRow.ErrorMesg = System.Web.HttpUtility.HtmlDecode(xRuleErrorMesg.Attribute("ErrorMesg").Value.ToString());
+                    RuleErrorMesgRow.ErrorMesg = System.Web.HttpUtility.HtmlDecode(xRuleErrorMesg.Attribute("ErrorMesg").Value);
 
                 if (xRuleErrorMesg.Attribute("ErrorQuest") != null)
                 {
-                    RuleErrorMesgRow.ErrorQuest = System.Web.HttpUtility.HtmlDecode(xRuleErrorMesg.Attribute("ErrorQuest").Value.ToString());
+                    RuleErrorMesgRow.ErrorQuest = System.Web.HttpUtility.HtmlDecode(xRuleErrorMesg.Attribute("ErrorQuest").Value);
                     // Strips the "Question: " label wherever it appears, so only the question text
                     // is kept.
                     RuleErrorMesgRow.ErrorQuest = RuleErrorMesgRow.ErrorQuest.Replace("Question: ", "");
                 }
 
                 if (xRuleErrorMesg.Attribute("ElementToDisp") != null)
-                    RuleErrorMesgRow.ElementToDisp = xRuleErrorMesg.Attribute("ElementToDisp").Value.ToString();
+                    RuleErrorMesgRow.ElementToDisp = xRuleErrorMesg.Attribute("ElementToDisp").Value;
 
                 if (xRuleErrorMesg.Attribute("FieldNeedToShow") != null)
-                    RuleErrorMesgRow.FieldNeedToShow = xRuleErrorMesg.Attribute("FieldNeedToShow").Value.ToString();
+                    RuleErrorMesgRow.FieldNeedToShow = xRuleErrorMesg.Attribute("FieldNeedToShow").Value;
 
                 // Descendants() searches every depth, so nested Elements or Precondition nodes are
                 // collected as well as direct children.
@@ -77,10 +76,10 @@ namespace LanbeRio
                             if (xRuleMesg.Attribute("ElementID").ToNullString() != null && xRuleMesg.Attribute("ElementID").ToNullString() != string.Empty)
                             {
                                 if (xRuleMesg.Name == "Elements")
-                                    RuleErrorMesgRow.lstErrElements.Add(xRuleMesg.Attribute("ElementID").Value.ToString());
+                                    RuleErrorMesgRow.lstErrElements.Add(xRuleMesg.Attribute("ElementID").Value);
 
                                 if (xRuleMesg.Name == "Precondition")
-                                    RuleErrorMesgRow.lstPrecondElements.Add(xRuleMesg.Attribute("ElementID").Value.ToString());
+                                    RuleErrorMesgRow.lstPrecondElements.Add(xRuleMesg.Attribute("ElementID").Value);
                             }
                         }
                     }
@@ -106,7 +105,7 @@ namespace LanbeRio
                 foreach (var elementId in elementIds)
                 {
                     // Only the first match in document order is used when an element repeats.
-                    var node = xdoc.Root.Descendants().Where(x => x.Name.LocalName == elementId).Select(x => x).FirstOrDefault();
+                    var node = xdoc.Root.Descendants().Where(x => x.Name.LocalName == elementId).FirstOrDefault();
                     if (node != null)
                     {
                         string value = node.Value;
@@ -203,11 +202,10 @@ namespace LanbeRio
             try
             {
                 //read the stream as string variable
-                var byteArray = new byte[4096];
                 System.IO.StreamReader reader = new System.IO.StreamReader(stream);
                 string json_content = reader.ReadToEnd();
 
-                Newtonsoft.Json.Linq.JObject json = (Newtonsoft.Json.Linq.JObject)Newtonsoft.Json.Linq.JObject.Parse(json_content);
+                Newtonsoft.Json.Linq.JObject json = Newtonsoft.Json.Linq.JObject.Parse(json_content);
 
                 foreach (Newtonsoft.Json.Linq.JToken contacts in json["facts"].Children())
                 {

@@ -24,10 +24,9 @@ namespace MiriNiaAPICalls
 
             try
             {
-                Constant cons = new Constant(Convert.ToString(ConfigurationManager.AppSettings["APIBaseURL"]));
+                Constant cons = new Constant(ConfigurationManager.AppSettings["APIBaseURL"]);
 
-                string _reqUrlNew = ConfigurationManager.AppSettings["APIBaseURL"];
-                Uri url = new Uri(_reqUrlNew);
+                Uri url = new Uri(ConfigurationManager.AppSettings["APIBaseURL"]);
 
                 string reqUrl = url.GetLeftPart(UriPartial.Authority) + "/" + cons.GenerateSessionToken;
 
@@ -42,7 +41,7 @@ namespace MiriNiaAPICalls
                     httpClient.DefaultRequestHeaders.Add("User-Agent", "MiriNia");
                     // Which Basic credentials are used depends only on whether the base URL
                     // contains "uat".
-                    if (Convert.ToString(ConfigurationManager.AppSettings["APIBaseURL"]).ToLower().Contains("uat"))
+                    if (ConfigurationManager.AppSettings["APIBaseURL"].ToLower().Contains("uat"))
                         httpClient.DefaultRequestHeaders.Add("authorization", "Basic <UAT_CLIENT_CREDENTIALS>");
                     else
                         httpClient.DefaultRequestHeaders.Add("authorization", "Basic <PROD_CLIENT_CREDENTIALS>");
@@ -116,7 +115,7 @@ namespace MiriNiaAPICalls
 
             try
             {
-                Constant cons = new Constant(Convert.ToString(ConfigurationManager.AppSettings["APIBaseURL"]));
+                Constant cons = new Constant(ConfigurationManager.AppSettings["APIBaseURL"]);
 
                 // The path is appended directly, so APIBaseURL must end with a slash.
                 var reqUrl = ConfigurationManager.AppSettings["APIBaseURL"] + cons.GenerateSessionToken;
@@ -176,7 +175,7 @@ namespace MiriNiaAPICalls
 
             try
             {
-                Constant cons = new Constant(Convert.ToString(ConfigurationManager.AppSettings["APIBaseURL"]));
+                Constant cons = new Constant(ConfigurationManager.AppSettings["APIBaseURL"]);
 
                 var url = ConfigurationManager.AppSettings["APIBaseURL"] + cons.MultiUploadFileForValidation;
 
@@ -245,7 +244,7 @@ namespace MiriNiaAPICalls
 
             try
             {
-                Constant cons = new Constant(Convert.ToString(ConfigurationManager.AppSettings["APIBaseURL"]));
+                Constant cons = new Constant(ConfigurationManager.AppSettings["APIBaseURL"]);
 
                 var url = ConfigurationManager.AppSettings["APIBaseURL"] + cons.GetValidationResult;
 
@@ -312,7 +311,7 @@ namespace MiriNiaAPICalls
 
             try
             {
-                Constant cons = new Constant(Convert.ToString(ConfigurationManager.AppSettings["APIBaseURL"]));
+                Constant cons = new Constant(ConfigurationManager.AppSettings["APIBaseURL"]);
 
                 var url = ConfigurationManager.AppSettings["APIBaseURL"] + cons.AcknowledgePossibleErrors;
 

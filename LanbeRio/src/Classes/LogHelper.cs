@@ -49,7 +49,6 @@ namespace LanbeRio.Classes
         public void WriteException(string logMsg,string methodName)
         {
             DateTime currentDateTime = DateTime.Now;
-            string timestamp = currentDateTime.ToString();
             string logLine = BuildLogLine(currentDateTime, logMsg, methodName); 
 
             // Locking on the type serialises writes from every instance in this process, even for
@@ -97,54 +96,44 @@ namespace LanbeRio.Classes
 
                 if (objLog is RequestSessionToken)
                 {
-                    RequestSessionToken _SessionTokenReq = objLog as RequestSessionToken;
                     properties = typeof(RequestSessionToken).GetProperties(BindingFlags.Instance | BindingFlags.Public);
                 }
                 // This check stands alone, not as an else-if, so it runs after the first; each
                 // type matches only one branch, so the result is the same.
                 if (objLog is ReturnSessionToken)
                 {
-                    ReturnSessionToken _SessionTokenReturn = objLog as ReturnSessionToken;
                     properties = typeof(ReturnSessionToken).GetProperties(BindingFlags.Instance | BindingFlags.Public);
                 }
                 if (objLog is RequestMultiUploadFile)
                 {
-                    RequestMultiUploadFile _MultiUploadFileReq = objLog as RequestMultiUploadFile;
                     properties = typeof(RequestMultiUploadFile).GetProperties(BindingFlags.Instance | BindingFlags.Public);
                 }
                 else if (objLog is ReturnMultiUploadFile)
                 {
-                    ReturnMultiUploadFile _MultiUploadFileReturn = objLog as ReturnMultiUploadFile;
                     properties = typeof(ReturnMultiUploadFile).GetProperties(BindingFlags.Instance | BindingFlags.Public);
                 }
                 else if (objLog is RequestFile)
                 {
-                    RequestFile _UploadFileReq = objLog as RequestFile;
                     properties = typeof(RequestFile).GetProperties(BindingFlags.Instance | BindingFlags.Public);
                 }
                 else if (objLog is ReturnFile)
                 {
-                    ReturnFile _UploadFileReturn = objLog as ReturnFile;
                     properties = typeof(ReturnFile).GetProperties(BindingFlags.Instance | BindingFlags.Public);
                 }
                 else if (objLog is RequestValidationResult)
                 {
-                    RequestValidationResult _ValidationResultReq = objLog as RequestValidationResult;
                     properties = typeof(RequestValidationResult).GetProperties(BindingFlags.Instance | BindingFlags.Public);
                 }
                 else if (objLog is ReturnValidationResult)
                 {
-                    ReturnValidationResult _ValidationResultReturn = objLog as ReturnValidationResult;
                     properties = typeof(ReturnValidationResult).GetProperties(BindingFlags.Instance | BindingFlags.Public);
                 }
                 else if (objLog is RequestAckPossibleErrors)
                 {
-                    RequestAckPossibleErrors objAckPossibleErr = objLog as RequestAckPossibleErrors;
                     properties = typeof(RequestAckPossibleErrors).GetProperties(BindingFlags.Instance | BindingFlags.Public);
                 }
                 else if (objLog is ReturnAckPossibleErrors)
                 {
-                    ReturnAckPossibleErrors objAckPossibleErrOut = objLog as ReturnAckPossibleErrors;
                     properties = typeof(ReturnAckPossibleErrors).GetProperties(BindingFlags.Instance | BindingFlags.Public);
                 }
 
