@@ -24,9 +24,9 @@ namespace MiriNiaAPICalls
 
             try
             {
-                Constant cons = new Constant(ConfigurationManager.AppSettings["APIBaseURL"]);
+                Constant cons = new Constant(ConfigurationManager.AppSettings[Constant.APIBaseURL]);
 
-                Uri url = new Uri(ConfigurationManager.AppSettings["APIBaseURL"]);
+                Uri url = new Uri(ConfigurationManager.AppSettings[Constant.APIBaseURL]);
 
                 string reqUrl = url.GetLeftPart(UriPartial.Authority) + "/" + cons.GenerateSessionToken;
 
@@ -41,7 +41,7 @@ namespace MiriNiaAPICalls
                     httpClient.DefaultRequestHeaders.Add("User-Agent", "MiriNia");
                     // Which Basic credentials are used depends only on whether the base URL
                     // contains "uat".
-                    if (ConfigurationManager.AppSettings["APIBaseURL"].ToLower().Contains("uat"))
+                    if (ConfigurationManager.AppSettings[Constant.APIBaseURL].ToLower().Contains("uat"))
                         httpClient.DefaultRequestHeaders.Add("authorization", "Basic <UAT_CLIENT_CREDENTIALS>");
                     else
                         httpClient.DefaultRequestHeaders.Add("authorization", "Basic <PROD_CLIENT_CREDENTIALS>");
@@ -115,10 +115,10 @@ namespace MiriNiaAPICalls
 
             try
             {
-                Constant cons = new Constant(ConfigurationManager.AppSettings["APIBaseURL"]);
+                Constant cons = new Constant(ConfigurationManager.AppSettings[Constant.APIBaseURL]);
 
                 // The path is appended directly, so APIBaseURL must end with a slash.
-                var reqUrl = ConfigurationManager.AppSettings["APIBaseURL"] + cons.GenerateSessionToken;
+                var reqUrl = ConfigurationManager.AppSettings[Constant.APIBaseURL] + cons.GenerateSessionToken;
 
                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
 
@@ -175,9 +175,9 @@ namespace MiriNiaAPICalls
 
             try
             {
-                Constant cons = new Constant(ConfigurationManager.AppSettings["APIBaseURL"]);
+                Constant cons = new Constant(ConfigurationManager.AppSettings[Constant.APIBaseURL]);
 
-                var url = ConfigurationManager.AppSettings["APIBaseURL"] + cons.MultiUploadFileForValidation;
+                var url = ConfigurationManager.AppSettings[Constant.APIBaseURL] + cons.MultiUploadFileForValidation;
 
                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
 
@@ -244,9 +244,9 @@ namespace MiriNiaAPICalls
 
             try
             {
-                Constant cons = new Constant(ConfigurationManager.AppSettings["APIBaseURL"]);
+                Constant cons = new Constant(ConfigurationManager.AppSettings[Constant.APIBaseURL]);
 
-                var url = ConfigurationManager.AppSettings["APIBaseURL"] + cons.GetValidationResult;
+                var url = ConfigurationManager.AppSettings[Constant.APIBaseURL] + cons.GetValidationResult;
 
                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
 
@@ -311,9 +311,9 @@ namespace MiriNiaAPICalls
 
             try
             {
-                Constant cons = new Constant(ConfigurationManager.AppSettings["APIBaseURL"]);
+                Constant cons = new Constant(ConfigurationManager.AppSettings[Constant.APIBaseURL]);
 
-                var url = ConfigurationManager.AppSettings["APIBaseURL"] + cons.AcknowledgePossibleErrors;
+                var url = ConfigurationManager.AppSettings[Constant.APIBaseURL] + cons.AcknowledgePossibleErrors;
 
                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
 
