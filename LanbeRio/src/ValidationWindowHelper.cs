@@ -207,9 +207,9 @@ namespace LanbeRio
 
                 Newtonsoft.Json.Linq.JObject json = Newtonsoft.Json.Linq.JObject.Parse(json_content);
 
-                foreach (Newtonsoft.Json.Linq.JToken contacts in json["facts"].Children())
+                foreach (Newtonsoft.Json.Linq.JToken factProperty in json["facts"].Children())
                 {
-                    foreach (Newtonsoft.Json.Linq.JToken fact in contacts.Children())
+                    foreach (Newtonsoft.Json.Linq.JToken fact in factProperty.Children())
                     {
                         string elementID = (string)fact["dimensions"]["concept"];
 

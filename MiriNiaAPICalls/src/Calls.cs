@@ -57,13 +57,13 @@ namespace MiriNiaAPICalls
                         if (task.Status == TaskStatus.RanToCompletion)
                         {
 
-                            var statusCode = task.Result;
+                            var response = task.Result;
 
-                            var hCode = (int)statusCode.StatusCode;
+                            var hCode = (int)response.StatusCode;
 
-                            if (statusCode.IsSuccessStatusCode)
+                            if (response.IsSuccessStatusCode)
                             {
-                                var jsonTokenStr = statusCode.Content.ReadAsStringAsync().Result;
+                                var jsonTokenStr = response.Content.ReadAsStringAsync().Result;
                                 dynamic jsonToken = JObject.Parse(jsonTokenStr);
                                 sessionToken.SessionToken = jsonToken.access_token;
                                 // The OAuth reply has no limit fields, so fixed limits are set: 5
@@ -75,12 +75,12 @@ namespace MiriNiaAPICalls
                             else if (hCode.Equals(401))
                             {
                                 sessionToken.ReturnCode = 401;
-                                sessionToken.Description = statusCode.ReasonPhrase;
+                                sessionToken.Description = response.ReasonPhrase;
                             }
                             else
                             {
                                 sessionToken.ReturnCode = 501;
-                                sessionToken.Description = string.Format("An error occurred while trying to communicate with ACRA API Mall. Please try again later. If issue persists, contact ACRA helpdesk with the following error description - {0} : {1}.{2}{3}", (int)statusCode.StatusCode, statusCode.ReasonPhrase, System.Environment.NewLine, statusCode.ToString());
+                                sessionToken.Description = string.Format("An error occurred while trying to communicate with ACRA API Mall. Please try again later. If issue persists, contact ACRA helpdesk with the following error description - {0} : {1}.{2}{3}", (int)response.StatusCode, response.ReasonPhrase, System.Environment.NewLine, response.ToString());
                             }
                         }
                         else

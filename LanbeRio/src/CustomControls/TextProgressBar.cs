@@ -75,7 +75,7 @@ namespace LanbeRio.CustomControls
         /// <summary>
         /// Has no thread check, so it must be called on the UI thread.
         /// </summary>
-        public void UpdateBarNTextN(string text)
+        public void UpdateText(string text)
         {
             CustomText = text;
             this.Update();
