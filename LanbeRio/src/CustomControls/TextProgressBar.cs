@@ -86,37 +86,35 @@ namespace LanbeRio.CustomControls
         {
             Rectangle rect = this.ClientRectangle;
             Graphics g = e.Graphics;
+            try
             {
-                try
-                {
-                    //Background
-                    ProgressBarRenderer.DrawHorizontalBar(g, rect);
+                //Background
+                ProgressBarRenderer.DrawHorizontalBar(g, rect);
 
-                }
-                catch { }
+            }
+            catch { }
 
-                // Leaves a 3-pixel border so the fill sits inside the drawn bar frame.
-                rect.Inflate(-3, -3);
-                if (Value > 0)
-                {
-                    // As we doing this ourselves we need to draw the chunks on the progress bar
-                    Rectangle clip = new Rectangle(rect.X - 5, rect.Y - 5, Value * rect.Width / 100 + 10, rect.Height + 10);
-                    g.FillRectangle(Brushes.LimeGreen, clip);
+            // Leaves a 3-pixel border so the fill sits inside the drawn bar frame.
+            rect.Inflate(-3, -3);
+            if (Value > 0)
+            {
+                // As we doing this ourselves we need to draw the chunks on the progress bar
+                Rectangle clip = new Rectangle(rect.X - 5, rect.Y - 5, Value * rect.Width / 100 + 10, rect.Height + 10);
+                g.FillRectangle(Brushes.LimeGreen, clip);
 
-                }
+            }
 
-                // Set the Display text (Either a % amount or our custom text
-                string text = DisplayStyle == ProgressBarDisplayType.Percentage ? Value.ToString() + '%' : CustomText;
+            // Set the Display text (Either a % amount or our custom text
+            string text = DisplayStyle == ProgressBarDisplayType.Percentage ? Value.ToString() + '%' : CustomText;
 
-                // The font is fixed here and ignores the control's Font property.
-                using (Font f = new Font(FontFamily.GenericSansSerif, 10))
-                {
-                    SizeF len = g.MeasureString(text, f);
-                    // Calculate the location of the text (the middle of progress bar)
-                    Point location = new Point(Convert.ToInt32((rect.Width / 2) - (len.Width / 2)), Convert.ToInt32((rect.Height / 2) - (len.Height / 2)));
-                    // Draw the custom text
-                    g.DrawString(text, f, Brushes.Black, location);
-                }
+            // The font is fixed here and ignores the control's Font property.
+            using (Font f = new Font(FontFamily.GenericSansSerif, 10))
+            {
+                SizeF len = g.MeasureString(text, f);
+                // Calculate the location of the text (the middle of progress bar)
+                Point location = new Point(Convert.ToInt32((rect.Width / 2) - (len.Width / 2)), Convert.ToInt32((rect.Height / 2) - (len.Height / 2)));
+                // Draw the custom text
+                g.DrawString(text, f, Brushes.Black, location);
             }
         }
 
