@@ -65,7 +65,7 @@ namespace LanbeRio
             if (errorMessage.IndexOf(";") > 0)
             {
                 // Only the part before the first semicolon becomes the caption.
-                _captionText = Convert.ToString(errorMessage.Split(';').GetValue(0));
+                _captionText = errorMessage.Split(';')[0];
 
                 if (!string.IsNullOrEmpty(_captionText))
                     return _captionText;

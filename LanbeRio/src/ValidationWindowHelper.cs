@@ -215,13 +215,13 @@ namespace LanbeRio
 
                         // Index 1 of the split is the name after the prefix, so a concept without
                         // a colon throws and stops reading the remaining facts.
-                        if (elementID.Split(':').GetValue(1).ToString().Equals("NameOfCompany"))
+                        if (elementID.Split(':')[1].Equals("NameOfCompany"))
                             CompDetails.CompanyName = (string)fact["value"];
-                        else if (elementID.Split(':').GetValue(1).ToString().Equals("UniqueEntityNumber"))
+                        else if (elementID.Split(':')[1].Equals("UniqueEntityNumber"))
                             CompDetails.CompanyUEN = (string)fact["value"];
-                        else if (elementID.Split(':').GetValue(1).ToString().Equals("CurrentPeriodEndDate"))
+                        else if (elementID.Split(':')[1].Equals("CurrentPeriodEndDate"))
                             CompDetails.PeriodEnd = (string)fact["value"];
-                        else if (elementID.Split(':').GetValue(1).ToString().Equals("TypeOfXBRLFiling") || elementID.Split(':').GetValue(1).ToString().Equals("TypeOfXBRLInstanceDocumentPrepared"))
+                        else if (elementID.Split(':')[1].Equals("TypeOfXBRLFiling") || elementID.Split(':')[1].Equals("TypeOfXBRLInstanceDocumentPrepared"))
                             CompDetails.FilingType = (string)fact["value"];
                     }
                 }
